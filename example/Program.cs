@@ -12,7 +12,8 @@ manager.BeforeAlmCommand += (s, e) => Console.WriteLine($"BeforeAlmCommand: {e.W
 manager.OnAlmCommand += (s, e) => Console.WriteLine($"OnAlmCommand: {e.WorkspaceName} {e.TransactionId} {e.AlmCmdId}");
 manager.AfterAlmCommand += (s, e) => Console.WriteLine($"AfterAlmCommand: {e.WorkspaceName} {e.TransactionId} {e.AlmCmdId} RC={e.ReturnCode}");
 
-manager.SendRequestEvent(new AlmEventArgs(workspace, transactionId, AlmCommands.DevOpsSwitchTask));
-manager.SendBeforeEvent(new AlmEventArgs(workspace, transactionId, AlmCommands.DevOpsSwitchTask));
-manager.SendOnEvent(new AlmEventArgs(workspace, transactionId, AlmCommands.DevOpsSwitchTask));
+var transaction = new AlmEventArgs(workspace, transactionId, AlmCommands.DevOpsSwitchTask);
+manager.SendRequestEvent(transaction);
+manager.SendBeforeEvent(transaction);
+manager.SendOnEvent(transaction);
 manager.SendAfterEvent(new AlmAfterEventArgs(workspace, transactionId, AlmCommands.DevOpsSwitchTask, 0));

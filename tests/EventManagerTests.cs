@@ -39,9 +39,10 @@ namespace QuavaNex.VisualStudio.CATWSInterop.Tests
       {
         foreach (var (ws, id, cmd, rc) in new[] { ("WS1", "T-1", AlmCommands.DevOpsSwitchTask, 0), ("WS2", "T-2", AlmCommands.DevOpsExecuteFactory, 8) })
         {
-          manager.SendRequestEvent(new AlmEventArgs(ws, id, cmd));
-          manager.SendBeforeEvent(new AlmEventArgs(ws, id, cmd));
-          manager.SendOnEvent(new AlmEventArgs(ws, id, cmd));
+          var transaction = new AlmEventArgs(ws, id, cmd);
+          manager.SendRequestEvent(transaction);
+          manager.SendBeforeEvent(transaction);
+          manager.SendOnEvent(transaction);
           manager.SendAfterEvent(new AlmAfterEventArgs(ws, id, cmd, rc));
         }
       }
