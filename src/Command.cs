@@ -1,7 +1,5 @@
-using System;
 using System.Text;
 using System.Diagnostics;
-using CAT = QuavaNex.VisualStudio.CATWSInterop;
 
 namespace QuavaNex.VisualStudio.CATWSInterop
 {
